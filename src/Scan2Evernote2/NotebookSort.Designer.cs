@@ -1,0 +1,16 @@
+using System;
+using System.Collections;
+
+namespace Scan2Evernote2
+{
+    class NotebookSort : IComparer
+    {
+        public int Compare(Object x, Object y)
+        {
+            EvernoteNotebook EN1 = (EvernoteNotebook)x;
+            EvernoteNotebook EN2 = (EvernoteNotebook)y;
+            int ret = String.Compare(EN1.notebook.Name, EN2.notebook.Name);
+            return ret;
+        }
+    }
+}
