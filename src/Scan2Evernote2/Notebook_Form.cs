@@ -387,7 +387,7 @@ namespace Scan2Evernote2 {
          SetR2LOrL2R(TorvidexLoc.Instance.Locale);
 
          //RTL言語環境
-         if (Utility.isLayoutRightToLeftEnv(TorvidexLoc.Instance.Locale)) {
+         if (TORVIDEX.UI.Util.Utility.isLayoutRightToLeftEnv(TorvidexLoc.Instance.Locale)) {
 
             //ソースコードに直書きしてあるコントロールサイズとレイアウトアンカー値の調整
             Control[] tempAnchorConts = new Control[] {
@@ -403,7 +403,7 @@ namespace Scan2Evernote2 {
 				    };
 
             foreach (Control tempCont in tempAnchorConts) { 
-					    Utility.ResetAnchorReversal(tempCont);
+					    TORVIDEX.UI.Util.Utility.ResetAnchorReversal(tempCont);
             }
          }//if (Utility.isLayoutRightToLeftEnv(TorvidexLoc.Instance.Locale)) 
 
