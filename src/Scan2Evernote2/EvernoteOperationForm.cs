@@ -78,8 +78,8 @@ namespace Scan2Evernote2
         public bool isLocalApp;
         public bool isExcutecustumcancel;
         /// <summary>
-        /// Outcome of the send error dialog while isExcutecustumcancel is set: 1 is retry, 2 is
-        /// save, 3 is cancel.
+        /// Outcome of the send error dialog: 1 is retry (recorded only while isExcutecustumcancel
+        /// is set), 2 is save, 3 is cancel.
         /// </summary>
         public int ErrRes;
         public bool isBtnCreatNotebook;
@@ -1424,6 +1424,7 @@ namespace Scan2Evernote2
                 else if (err.isSave == true)
                 {
                     WriteLog.Log("err.isSave == true");
+                    this.ErrRes = 2;
                     // Copies the files from i, the one that failed or was paused, up to the end
                     // into the chosen folder. An existing file is replaced only after the user
                     // agrees; declining skips it.
@@ -1567,6 +1568,7 @@ namespace Scan2Evernote2
                             {
                                 WriteLog.Log(" if (isWaiting != true)");
                                 this.i = this.intPagemaxEOF;
+                                this.ErrRes = 3;
                                 if (this.filestream != null)
                                 {
                                     this.filestream.Close();
