@@ -1,0 +1,17 @@
+#!/usr/bin/env bash
+# Starts the example host with what the plug-in needs under Mono: the Evernote service stand-in
+# (started here unless one already listens on 18080), http_proxy pointing at it, its certificate
+# trusted, the help viewer stand-in, and the PresentationFramework stand-in beside the plug-in.
+# Without a display it runs under Xvfb.   usage: bash example/run.sh [--lang LCID] COMMAND ...
+set -eu
+root="$(cd "$(dirname "$0")/.." && pwd)"
+dotnet build "$root/example/Scan2EvernoteHost" -v q -nologo > /dev/null
+cert-sync --user "$root/stubs/evernote-cert.pem" > /dev/null
+if ! (exec 3<> /dev/tcp/127.0.0.1/18080) 2> /dev/null; then
+  python3 "$root/stubs/evernote_service.py" --port 18080 >> "${TMPDIR:-/tmp}/evernote_service.log" 2>&1 &
+  trap 'kill $!' EXIT
+  until (exec 3<> /dev/tcp/127.0.0.1/18080) 2> /dev/null; do sleep 0.2; done
+fi
+export http_proxy=http://127.0.0.1:18080 MONO_IOMAP=all MONO_HELP_VIEWER="$root/stubs/helpviewer.sh"
+host=(mono "$root/example/Scan2EvernoteHost/bin/Debug/net48/Scan2EvernoteHost.exe" "$@")
+if [ -n "${DISPLAY:-}" ]; then "${host[@]}"; else xvfb-run -a "${host[@]}"; fi
