@@ -35,7 +35,7 @@ NOTESTORE_PATH = '/shard/s1/notestore'
 
 
 class EdamError(Exception):
-    def __init__(self, kind, code='UNKNOWN', parameter='', duration=0):
+    def __init__(self, kind, code=None, parameter='', duration=0):
         super().__init__(kind, code, parameter)
         self.kind, self.code, self.parameter, self.duration = kind, code, parameter, duration
 
@@ -313,9 +313,10 @@ class Handler(http.server.BaseHTTPRequestHandler):
             result = self.account.call(method, args, host)
             outcome = 'ok'
         except EdamError as e:
-            result = '<Error Type=%s ErrorCode=%s RateLimitDuration="%d" Parameter=%s/>' % (
-                quoteattr(e.kind), quoteattr(e.code), e.duration, quoteattr(e.parameter))
-            outcome = '%s %s %s' % (e.kind, e.code, e.parameter)
+            code = ' ErrorCode=%s' % quoteattr(e.code) if e.code else ''
+            result = '<Error Type=%s%s RateLimitDuration="%d" Parameter=%s/>' % (
+                quoteattr(e.kind), code, e.duration, quoteattr(e.parameter))
+            outcome = ' '.join(filter(None, (e.kind, e.code, e.parameter)))
         self.report('%s(%s) -> %s' % (method, ', '.join(short(a) for a in args), outcome))
         self.answer(200, '<?xml version="1.0" encoding="utf-8"?><Reply>%s</Reply>' % result,
                     'application/xml; charset=utf-8')
