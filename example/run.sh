@@ -5,7 +5,7 @@
 # Without a display it runs under Xvfb.   usage: bash example/run.sh [--lang LCID] COMMAND ...
 set -eu
 root="$(cd "$(dirname "$0")/.." && pwd)"
-dotnet build "$root/example/Scan2EvernoteHost" -v q -nologo > /dev/null
+out=$(dotnet build "$root/example/Scan2EvernoteHost" -v q -nologo 2>&1) || { echo "$out" >&2; exit 1; }
 cert-sync --user "$root/stubs/evernote-cert.pem" > /dev/null
 if ! (exec 3<> /dev/tcp/127.0.0.1/18080) 2> /dev/null; then
   python3 "$root/stubs/evernote_service.py" --port 18080 >> "${TMPDIR:-/tmp}/evernote_service.log" 2>&1 &

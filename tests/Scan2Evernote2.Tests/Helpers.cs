@@ -10,8 +10,6 @@ using Thrift.Protocol;
 using Thrift.Transport;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Scan2Evernote2.Tests
 {
     /// <summary>
