@@ -2,7 +2,9 @@
 // plug-in under Mono get this assembly beside them; the plug-in itself is built against the real
 // one. It holds only the members the plug-in uses, for its sign-in window: no window is drawn, and
 // the WebBrowser is a plain browser that requests pages with HttpWebRequest and follows redirects.
+using System.Globalization;
 using System.Net;
+using System.Text.RegularExpressions;
 using System.Windows.Controls;
 using System.Windows.Markup;
 using System.Windows.Navigation;
@@ -30,8 +32,23 @@ namespace System.Windows
             return Cookies.GetCookieHeader(uri);
         }
 
+        /// <summary>
+        /// A cookie set with an expiry date already past takes away the cookie of that name.
+        /// </summary>
         public static void SetCookie(Uri uri, string value)
         {
+            Match expires = Regex.Match(value, "expires=([^;]+)", RegexOptions.IgnoreCase);
+            DateTime when;
+            if (expires.Success && DateTime.TryParse(expires.Groups[1].Value, CultureInfo.InvariantCulture,
+                DateTimeStyles.AdjustToUniversal, out when) && when < DateTime.UtcNow)
+            {
+                string name = value.Substring(0, value.IndexOf('=')).Trim();
+                foreach (Cookie cookie in Cookies.GetCookies(uri))
+                {
+                    cookie.Expired |= cookie.Name == name;
+                }
+                return;
+            }
             Cookies.SetCookies(uri, value);
         }
     }
