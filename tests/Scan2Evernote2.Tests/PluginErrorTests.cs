@@ -56,6 +56,7 @@ namespace Scan2Evernote2.Tests
             string[] files = Helpers.Files(30);
             string folder = Helpers.TempDir();
             using (var ui = new Ui()
+                .On<EvernoteOperationForm>(progress => Ui.Click(progress, "button_interruption"))
                 .On<SendError>(se =>
                 {
                     se.folderBrowserDialog_Save.SelectedPath = folder;
@@ -63,19 +64,6 @@ namespace Scan2Evernote2.Tests
                 })
                 .Folder())
             {
-                // The progress dialog is left out of Application.OpenForms, so it is found here.
-                var timer = new Timer { Interval = 100 };
-                timer.Tick += (s, e) =>
-                {
-                    Form progress = Application.OpenForms.Cast<Form>().Concat(Form.ActiveForm == null ? new Form[0] : new[] { Form.ActiveForm })
-                        .FirstOrDefault(f => f is EvernoteOperationForm && f.Visible);
-                    if (progress != null)
-                    {
-                        timer.Stop();
-                        Ui.Click(progress, "button_interruption");
-                    }
-                };
-                timer.Start();
                 Assert.Throws<COT_ExecuteException>(() => plugin.Execute(id, string.Join("|", files), true, IntPtr.Zero));
             }
             var sent = Helpers.Notes(Helpers.Settings(plugin, id), files).Select(n => n.Title).ToList();

@@ -26,8 +26,8 @@ namespace Scan2Evernote2.Tests
         }
 
         /// <summary>
-        /// Acts on the next dialog of type T, once it shows what when asks for. The progress
-        /// dialog never counts as on top: Mono leaves it out of Application.OpenForms.
+        /// Acts on the next dialog of type T, once it shows what when asks for: a dialog under
+        /// one that is closing is on top before the code that opened the other has gone on.
         /// </summary>
         public Ui On<T>(Action<T> act, Func<T, bool> when = null) where T : Form
         {
