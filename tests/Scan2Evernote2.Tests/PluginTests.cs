@@ -260,12 +260,7 @@ namespace Scan2Evernote2.Tests
             string folder = Helpers.TempDir();
             using (var ui = new Ui()
                 .On<Notebook_Form>(nf => Ui.Click(nf, "button_Cancel"))
-                .On<SendError>(se =>
-                {
-                    se.folderBrowserDialog_Save.SelectedPath = folder;
-                    Ui.Click(se, "button_Save");
-                })
-                .Folder())
+                .SaveTo(folder))
             {
                 Assert.Throws<COT_ExecuteException>(() => plugin.Execute(id, string.Join("|", files), true, IntPtr.Zero));
             }

@@ -46,9 +46,16 @@ namespace Scan2Evernote2.Tests
             return this;
         }
 
-        /// <summary>Accepts the folder the folder dialog opened with.</summary>
-        public Ui Folder()
+        /// <summary>
+        /// Answers the send error dialog with Save, then accepts this folder in the folder dialog.
+        /// </summary>
+        public Ui SaveTo(string folder)
         {
+            On<SendError>(se =>
+            {
+                se.folderBrowserDialog_Save.SelectedPath = folder;
+                Click(se, "button_Save");
+            });
             steps.Enqueue(new KeyValuePair<Func<Form, bool>, Action<Form>>(f => f.GetType().Name == "DialogForm",
                 f => f.BeginInvoke(new Action(f.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick))));
             return this;
