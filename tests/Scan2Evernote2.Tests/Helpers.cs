@@ -118,6 +118,15 @@ namespace Scan2Evernote2.Tests
             Assert.Equal(COTPluginException.S_OK, plugin.Import(dir));
         }
 
+        /// <summary>Sets the button to send to this notebook, through Import.</summary>
+        public static void SendTo(ICOTPlugin2 plugin, Syousai ss, string notebookGuid, string notebookName)
+        {
+            ss.intSendingMethod = 2;
+            ss.strNotebookGuidValue = notebookGuid;
+            ss.strNotebookNameValue = notebookName;
+            Import(plugin, ss);
+        }
+
         public static NoteStore.Client NoteStore(Syousai ss)
         {
             return new NoteStore.Client(new TBinaryProtocol(new THttpClient(new Uri("https://" + ss.strServiceHostUrlValue + "/shard/s1/notestore"))));

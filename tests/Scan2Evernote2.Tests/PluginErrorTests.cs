@@ -73,10 +73,7 @@ namespace Scan2Evernote2.Tests
         {
             ICOTPlugin2 plugin = Helpers.Plugin();
             Syousai ss = Helpers.Settings(plugin, Helpers.SignIn(plugin));
-            ss.intSendingMethod = 2;
-            ss.strNotebookGuidValue = Guid.NewGuid().ToString();
-            ss.strNotebookNameValue = "Gone";
-            Helpers.Import(plugin, ss);
+            Helpers.SendTo(plugin, ss, Guid.NewGuid().ToString(), "Gone");
             using (var ui = new Ui().Message("OK").On<SendError>(se => Ui.Click(se, "button_Cancel")))
             {
                 Assert.Throws<COT_ExecuteException>(() => plugin.Execute(new Guid(ss.strGuidIdValue), Helpers.Files(1)[0], false, IntPtr.Zero));
@@ -131,10 +128,7 @@ namespace Scan2Evernote2.Tests
             Guid id = Helpers.SignIn(plugin);
             Syousai ss = Helpers.Settings(plugin, id);
             Notebook notebook = Helpers.CreateNotebook(ss);
-            ss.intSendingMethod = 2;
-            ss.strNotebookGuidValue = notebook.Guid;
-            ss.strNotebookNameValue = notebook.Name;
-            Helpers.Import(plugin, ss);
+            Helpers.SendTo(plugin, ss, notebook.Guid, notebook.Name);
             Assert.Equal(COTPluginException.S_OK, plugin.Execute(id, string.Join("|", Helpers.Files(101, ".bmp", 8)), true, IntPtr.Zero));
             int listed = 0;
             using (var ui = new Ui().On<Notebook_Form>(nf =>

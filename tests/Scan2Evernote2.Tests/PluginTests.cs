@@ -211,10 +211,7 @@ namespace Scan2Evernote2.Tests
             ICOTPlugin2 plugin = Helpers.Plugin();
             Syousai ss = Helpers.Settings(plugin, Helpers.SignIn(plugin));
             Notebook notebook = Helpers.CreateNotebook(ss);
-            ss.intSendingMethod = 2;
-            ss.strNotebookGuidValue = notebook.Guid;
-            ss.strNotebookNameValue = notebook.Name;
-            Helpers.Import(plugin, ss);
+            Helpers.SendTo(plugin, ss, notebook.Guid, notebook.Name);
             string[] files = Helpers.Files(1, ".jpg");
             Assert.Equal(COTPluginException.S_OK, plugin.Execute(new Guid(ss.strGuidIdValue), files[0], false, IntPtr.Zero));
             Assert.Equal(notebook.Guid, Helpers.Notes(ss, files).Single().NotebookGuid);
