@@ -145,7 +145,7 @@ namespace Scan2Evernote2
                         // リクエストヘッダ作成
                         string str_oauth = "OAuth " + consumerKey.name + "=\"" + consumerKey.value + "\"," + oauth_nonce.name + "=\"" + oauth_nonce.value + "\"," + oauth_timestamp.name + "=\"" + oauth_timestamp.value + "\"," + oauth_signature_method.name + "=\"" + oauth_signature_method.value + "\"," + oauth_version.name + "=\"" + oauth_version.value + "\"," + oauth_token.name + "=\"" + oauth_token.value + "\"," + oaut_signature.name + "=\"" + oaut_signature.value + "\"," + oauth_verifier.name + "=\"" + oauth_verifier.value + "\"";
 
-                        WriteLog.Log(" str_oauth ={0}", str_oauth);
+                        WriteLog.Log(" str_oauth.Length ={0}", str_oauth.Length);
                         req.Headers[HttpRequestHeader.Authorization] = str_oauth;
 
                         req.Method = "POST";

@@ -539,6 +539,12 @@ namespace Scan2Evernote2 {
             return;
          }
 
+         // Mode 2 needs a selected notebook; without one the dialog stays open in the same way.
+         if( radioButton_Select.Checked && noteSyousaiNotebook == null ) {
+            TorvidexMessageBox.Show(TorvidexLoc.Instance.Loc("Select a notebook."), TorvidexLoc.Instance.Locale);
+            return;
+         }
+
          if( strTagNF == null ) {
             syousaiInfo.strTagValue = string.Empty;
          }
@@ -626,7 +632,7 @@ namespace Scan2Evernote2 {
 
 
                         String current_messageNF = TorvidexLoc.Instance.Loc("One or more tags are longer than {0}.");
-                        current_messageNF = string.Format(current_messageNF, Evernote.EDAM.Limits.Constants.EDAM_NOTE_TAGS_MAX);
+                        current_messageNF = string.Format(current_messageNF, Evernote.EDAM.Limits.Constants.EDAM_TAG_NAME_LEN_MAX);
                         TorvidexMessageBox.Show(current_messageNF, TorvidexLoc.Instance.Locale);
 							   return false ;
 						   }
@@ -681,7 +687,7 @@ namespace Scan2Evernote2 {
                if (listView_Notebook.Items[selectItemNumNF].Text == eofNotebookForm.nbDefaultNotebookEOF.Name) {
                   isPolicyItemNumNF = selectItemNumNF;
                }
-               if (listView_Notebook.Items[selectItemNumNF].Text == noteSyousaiNotebook.Name) {
+               if (noteSyousaiNotebook != null && listView_Notebook.Items[selectItemNumNF].Text == noteSyousaiNotebook.Name) {
                   sw = true;
                   isPersonalItemNumNF = selectItemNumNF;
                }

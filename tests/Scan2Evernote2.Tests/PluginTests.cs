@@ -19,14 +19,28 @@ namespace Scan2Evernote2.Tests
             Guid id = Guid.Empty;
             plugin.CreateID(ref id);
             string chosen = null;
-            using (var ui = new Ui().On<Notebook_Form>(nf =>
-            {
-                chosen = Ui.Find<ListView>(nf, "listView_Notebook").Items[0].Text;
-                Helpers.Answer(nf, chosen, " Scan, work ,scan");
-            }))
+            string log = Path.Combine(Path.GetTempPath(), "Scan2Evernote2.log");
+            int logged = File.Exists(log) ? File.ReadAllBytes(log).Length : 0;
+            using (var ui = new Ui()
+                .On<Notebook_Form>(nf =>
+                {
+                    // Nothing is selected yet: OK asks for a notebook.
+                    Ui.Choose(nf, "radioButton_Select");
+                    Ui.Click(nf, "button_OK");
+                })
+                .Message("OK")
+                .On<Notebook_Form>(nf =>
+                {
+                    chosen = Ui.Find<ListView>(nf, "listView_Notebook").Items[0].Text;
+                    Helpers.Answer(nf, chosen, " Scan, work ,scan");
+                }))
             {
                 Assert.Equal(COTPluginException.S_OK, plugin.ShowSetting(id, IntPtr.Zero));
+                Assert.Equal(new[] { "Select a notebook." }, ui.Messages);
             }
+            // The log keeps no part of the signed request.
+            byte[] bytes = File.ReadAllBytes(log);
+            Assert.DoesNotContain("oauth_verifier", System.Text.Encoding.UTF8.GetString(bytes, logged, bytes.Length - logged));
             Syousai ss = Helpers.Settings(plugin, id);
             Assert.Equal(2, ss.intSendingMethod);
             Assert.Equal(chosen, ss.strNotebookNameValue);
@@ -103,23 +117,31 @@ namespace Scan2Evernote2.Tests
         public void UpdateNotebookListShowsANotebookMadeMeanwhile()
         {
             ICOTPlugin2 plugin = Helpers.Plugin();
-            Guid id = Helpers.SignIn(plugin, Helpers.FirstNotebook);
+            Guid id = Guid.Empty;
+            plugin.CreateID(ref id);
             Notebook made = null;
+            ListViewItem selected = null;
             using (var ui = new Ui()
                 .On<Notebook_Form>(nf =>
                 {
-                    made = Helpers.CreateNotebook(Helpers.Settings(plugin, id));
+                    // At the first sign-in no notebook is selected yet.
+                    Ui.Choose(nf, "radioButton_Select");
+                    made = Helpers.CreateNotebook(nf.syousaiInfo);
                     Ui.Click(nf, "button_Renew");
                 })
                 .On<Notebook_Form>(nf =>
                 {
+                    selected = Ui.Find<ListView>(nf, "listView_Notebook").SelectedItems.Cast<ListViewItem>().SingleOrDefault();
                     Helpers.Select(nf, made.Name);
                     Ui.Click(nf, "button_OK");
                 }, nf => Helpers.Lists(nf, made.Name)))
             {
                 plugin.ShowSetting(id, IntPtr.Zero);
             }
-            Assert.Equal(made.Guid, Helpers.Settings(plugin, id).strNotebookGuidValue);
+            Syousai ss = Helpers.Settings(plugin, id);
+            // The update selects the account's default notebook when none was chosen.
+            Assert.Equal(Helpers.NoteStore(ss).listNotebooks(ss.strOauthTokenValue).Single(n => n.DefaultNotebook).Name, selected.Text);
+            Assert.Equal(made.Guid, ss.strNotebookGuidValue);
         }
 
         [Fact]
