@@ -472,9 +472,20 @@ namespace Scan2Evernote2
                     this.Invoke(new SetFocusDelegate2(ac_mw));
                     if (this.isOpenEOF)
                     {
-                        access_evernote();
-                        syousaiSSEOF.strOauthTokenValue = this.strAuthTokenEOF;
-                        nb();
+                        // This runs inside a catch, which the catches below do not cover, so an
+                        // error after signing in again is reported, and the window closed, here.
+                        try
+                        {
+                            access_evernote();
+                            syousaiSSEOF.strOauthTokenValue = this.strAuthTokenEOF;
+                            nb();
+                        }
+                        catch (Exception ex)
+                        {
+                            WriteLog.Log("AccessUrlProc Exception{0}", ex.ToString());
+                            this.Invoke(new ShowErrorMessageDelegate(ShowErrMessageBox),
+                                TorvidexLoc.Instance.Loc("Error occurred."), TorvidexLoc.Instance.Loc("Error"), MessageBoxButtons.OK);
+                        }
                         WriteLog.Log("2 close");
                         this.Invoke(new SetFocusDelegate2(close));
                     }
@@ -483,6 +494,9 @@ namespace Scan2Evernote2
             catch (Exception ex)
             {
                 WriteLog.Log("AccessUrlProc Exception{0}", ex.ToString());
+                this.Invoke(new ShowErrorMessageDelegate(ShowErrMessageBox),
+                    TorvidexLoc.Instance.Loc("Error occurred."), TorvidexLoc.Instance.Loc("Error"), MessageBoxButtons.OK);
+                this.Invoke(new SetFocusDelegate2(close));
             }
         }
 
@@ -688,6 +702,10 @@ namespace Scan2Evernote2
                         TorvidexLoc.Instance.Locale);
                     WriteLog.Log("6 close");
                     this.Invoke(new SetFocusDelegate2(close));
+                }
+                else
+                {
+                    throw;
                 }
             }
             catch (Evernote.EDAM.Error.EDAMNotFoundException ednex)

@@ -111,6 +111,21 @@ namespace Scan2Evernote2.Tests
             var ss = new Syousai(true, Guid.NewGuid().ToString(), "S=s1:U=1:E=0:H=00", "", "scanuser", null, null, "", 0, "www.evernote.com");
             Helpers.Import(plugin, ss);
             Guid id = new Guid(ss.strGuidIdValue);
+            // The network lost after signing in again is told, and nothing opens.
+            IWebProxy proxy = WebRequest.DefaultWebProxy;
+            WebRequest.DefaultWebProxy = new LostAfterSignIn { Proxy = proxy };
+            try
+            {
+                using (var ui = new Ui().Message("OK").Message("OK"))
+                {
+                    Assert.Equal(COTPluginException.S_OK, plugin.ShowSetting(id, IntPtr.Zero));
+                    Assert.Equal(new[] { "Invalid account. Check the account status.", "Error occurred." }, ui.Messages);
+                }
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = proxy;
+            }
             using (var ui = new Ui().Message("OK").On<Notebook_Form>(nf => Helpers.Answer(nf, null, "again")))
             {
                 Assert.Equal(COTPluginException.S_OK, plugin.ShowSetting(id, IntPtr.Zero));
@@ -119,6 +134,26 @@ namespace Scan2Evernote2.Tests
             Syousai after = Helpers.Settings(plugin, id);
             Assert.NotEqual(ss.strOauthTokenValue, after.strOauthTokenValue);
             Assert.NotEmpty(Helpers.NoteStore(after).listNotebooks(after.strOauthTokenValue));
+        }
+
+        /// <summary>Reaches the service until the sign-in page is asked for, then no longer.</summary>
+        private sealed class LostAfterSignIn : IWebProxy
+        {
+            public IWebProxy Proxy;
+            private bool lost;
+
+            public ICredentials Credentials { get; set; }
+
+            public Uri GetProxy(Uri destination)
+            {
+                lost |= destination.AbsolutePath == "/OAuth.action";
+                return lost && destination.AbsolutePath == "/edam/user" ? new Uri("http://127.0.0.1:9") : Proxy.GetProxy(destination);
+            }
+
+            public bool IsBypassed(Uri host)
+            {
+                return false;
+            }
         }
 
         [Fact]
