@@ -160,8 +160,18 @@ namespace Scan2Evernote2
                     GetManifestResourceStream(resource);
                 if (imgS != null)
                 {
-                    this.pictureBox_Spinner.Image =
-                        new System.Drawing.Bitmap(imgS);
+                    // The picture box belongs to the UI thread. BeginInvoke does not wait, so
+                    // FormClosing can join this thread; the frame replaced is disposed.
+                    System.Drawing.Bitmap frame = new System.Drawing.Bitmap(imgS);
+                    this.BeginInvoke(new MethodInvoker(delegate
+                    {
+                        Image previous = this.pictureBox_Spinner.Image;
+                        this.pictureBox_Spinner.Image = frame;
+                        if (previous != null)
+                        {
+                            previous.Dispose();
+                        }
+                    }));
                 }
                 Thread.Sleep(100);
                 idx++;
@@ -606,18 +616,13 @@ namespace Scan2Evernote2
         }
         
         /// <summary>
-        /// Worker for intNoEOF 4. DialogResult becomes OK only when intNoEOF is still non-zero
-        /// after the upload.
+        /// Worker for intNoEOF 4. The close at the end of the upload sets DialogResult.
         /// </summary>
         private void newnote_eo()
         {
             try
             {
                 newnote_eodl();
-                if (this.intNoEOF != 0)
-                {
-                    this.DialogResult = System.Windows.Forms.DialogResult.OK;
-                }
             }
             catch (System.Net.WebException exw)
             {
@@ -753,6 +758,13 @@ namespace Scan2Evernote2
         {
             WriteLog.Log(" void close()   isThisCloseEOF = true;");
             this.isThisCloseEOF = true;
+            // An upload's result is set here, on the UI thread and before the close, so that
+            // ShowDialog returns it: OK unless intNoEOF was set to 0 or the send error dialog's
+            // Cancel was chosen.
+            if (this.intNoEOF == 4 && this.ErrRes != 3)
+            {
+                this.DialogResult = System.Windows.Forms.DialogResult.OK;
+            }
             this.Close();
         }
 
@@ -1399,7 +1411,10 @@ namespace Scan2Evernote2
                             // it.
                             if (this.isWaiting == true)
                             {
-                                this.filestream.Close();
+                                if (this.filestream != null)
+                                {
+                                    this.filestream.Close();
+                                }
                                 this.isWaiting = false;
                                 err.isRetry = false;
                                 this.StartWorking();
@@ -1445,7 +1460,8 @@ namespace Scan2Evernote2
                     this.ErrRes = 2;
                     // Copies the files from i, the one that failed or was paused, up to the end
                     // into the chosen folder. An existing file is replaced only after the user
-                    // agrees; declining skips it.
+                    // agrees; declining skips it. Either way the last file moves i past the end,
+                    // so the upload does not go on with the files handled here.
                     int i1 = 0;
                     if (this.isWaiting == true)
                     {
@@ -1468,7 +1484,7 @@ namespace Scan2Evernote2
                                 this.ErrRes = 2;
                               
                             }
-                            else
+                            else if (this.filestream != null)
                             {
                                 this.filestream.Close();
                             }
@@ -1483,11 +1499,15 @@ namespace Scan2Evernote2
                                 System.IO.File.Copy(this.strFilePaths[k], destFileName, true);
                                 if (k == this.intPagemaxEOF - 1)
                                 {
-                                    this.i = k;
+                                    this.i = k + 1;
                                 }
                             }
                             else
                             {
+                                if (k == this.intPagemaxEOF - 1)
+                                {
+                                    this.i = k + 1;
+                                }
                                 continue;
                             }
                         }
@@ -1609,7 +1629,7 @@ namespace Scan2Evernote2
                 TorvidexMessageBox.Show(TorvidexLoc.Instance.Loc("The selected path is invalid."), TorvidexLoc.Instance.Loc(""),
                    MessageBoxButtons.OK, TorvidexLoc.Instance.Locale);
 
-                this.intRestNumPagesEOF = this.intPagemaxEOF - this.intPagesEOF;
+                this.intRestNumPagesEOF = this.intPagemaxEOF - this.intPagesEOF + 1;
                 err = new SendError(this.intRestNumPagesEOF);
                 if (this.isLocalApp == false)
                 {
@@ -1640,7 +1660,7 @@ namespace Scan2Evernote2
         /// <summary>
         /// The window has no control box, and user closes are cancelled unless close() started
         /// them. Any other close stops the spinner and joins its thread, which takes about one 100
-        /// ms frame. After that, no frame is written to the picture box.
+        /// ms frame. After that, no new frame is sent to the picture box.
         /// </summary>
         private void EvernoteOperationForm_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
         {

@@ -55,17 +55,51 @@ namespace Scan2Evernote2.Tests
             Guid id = Helpers.SignIn(plugin);
             string[] files = Helpers.Files(30);
             string folder = Helpers.TempDir();
+            File.WriteAllText(Path.Combine(folder, Path.GetFileName(files[29])), "older");
             using (var ui = new Ui()
                 .On<EvernoteOperationForm>(progress => Ui.Click(progress, "button_interruption"))
-                .SaveTo(folder))
+                .SaveTo(folder)
+                .Message("Yes"))
             {
                 Assert.Throws<COT_ExecuteException>(() => plugin.Execute(id, string.Join("|", files), true, IntPtr.Zero));
             }
             var sent = Helpers.Notes(Helpers.Settings(plugin, id), files).Select(n => n.Title).ToList();
             var saved = Directory.GetFiles(folder).Select(Path.GetFileName).ToList();
-            Assert.NotEmpty(saved);
             Assert.Equal(files.Select(Path.GetFileName).OrderBy(f => f), sent.Concat(saved).OrderBy(f => f));
+            Assert.Equal(File.ReadAllBytes(files[29]), File.ReadAllBytes(Path.Combine(folder, Path.GetFileName(files[29]))));
             Assert.All(files, f => Assert.True(File.Exists(f)));
+        }
+
+        [Fact]
+        public void FirstFileNotOpenedThenSaveCopiesEveryFile()
+        {
+            ICOTPlugin2 plugin = Helpers.Plugin();
+            Guid id = Helpers.SignIn(plugin);
+            string[] files = Helpers.Files(2);
+            string folder = Helpers.TempDir();
+            // Open here, the first file cannot be opened for sending, but can still be read.
+            using (File.Open(files[0], FileMode.Open, FileAccess.Read, FileShare.Read))
+            using (var ui = new Ui().SaveTo(folder))
+            {
+                Assert.Throws<COT_ExecuteException>(() => plugin.Execute(id, string.Join("|", files), true, IntPtr.Zero));
+            }
+            Assert.Equal(files.Select(Path.GetFileName), Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(f => f));
+            Assert.Empty(Helpers.Notes(Helpers.Settings(plugin, id), files));
+        }
+
+        [Fact]
+        public void UploadDialogEndsWithOkUnlessCancelled()
+        {
+            ICOTPlugin2 plugin = Helpers.Plugin();
+            Syousai ss = Helpers.Settings(plugin, Helpers.SignIn(plugin));
+            Func<int, DialogResult> upload = count => new EvernoteOperationForm { intNoEOF = 4, syousaiSSEOF = ss, strFilePaths = Helpers.Files(count) }.ShowDialog();
+            Assert.Equal(DialogResult.OK, upload(1));
+            using (var ui = new Ui()
+                .On<EvernoteOperationForm>(progress => Ui.Click(progress, "button_interruption"))
+                .On<SendError>(se => Ui.Click(se, "button_Cancel")))
+            {
+                Assert.Equal(DialogResult.Cancel, upload(30));
+            }
         }
 
         [Fact]
