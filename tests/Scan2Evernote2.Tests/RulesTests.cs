@@ -110,22 +110,29 @@ namespace Scan2Evernote2.Tests
         }
 
         [Fact]
-        public void ArabicLocaleMirrorsTheLayout()
+        public void RightToLeftLocalesMirrorTheLayout()
         {
-            Assert.True(TORVIDEX.UI.Util.Utility.isLayoutRightToLeftEnv(1025));
-            Assert.True(TORVIDEX.UI.Util.Utility.isLayoutRightToLeftEnv(14337));
+            // Arabic, Hebrew, Persian and Urdu; Japanese is left to right.
+            Assert.All(new[] { 1025, 14337, 1037, 1065, 1056 }, lcid => Assert.True(TORVIDEX.UI.Util.Utility.isLayoutRightToLeftEnv(lcid)));
             Assert.False(TORVIDEX.UI.Util.Utility.isLayoutRightToLeftEnv(1041));
 
             var button = new Button { Location = new Point(20, 7), Size = new Size(100, 20), Anchor = AnchorStyles.Top | AnchorStyles.Left };
             var stretched = new TextBox { Location = new Point(0, 40), Size = new Size(300, 20), Anchor = AnchorStyles.Left | AnchorStyles.Right };
             var group = new GroupBox { Size = new Size(300, 100) };
+            // A control inside a user control in the group is mirrored within the user control.
+            var inner = new Button { Location = new Point(20, 0), Size = new Size(100, 20) };
+            var user = new UserControl { Location = new Point(10, 65), Size = new Size(200, 30) };
+            user.Controls.Add(inner);
             group.Controls.Add(button);
             group.Controls.Add(stretched);
+            group.Controls.Add(user);
             var form = new Form();
             form.Controls.Add(group);
             TORVIDEX.UI.Util.Utility.SetR2LChildContainers(form, true);
             Assert.Equal(RightToLeft.Yes, button.RightToLeft);
             Assert.Equal(group.ClientSize.Width - 100 - 20, button.Left);
+            Assert.Equal(group.ClientSize.Width - 200 - 10, user.Left);
+            Assert.Equal(200 - 100 - 20, inner.Left);
             Assert.Equal(AnchorStyles.Top | AnchorStyles.Right, button.Anchor);
             Assert.Equal(AnchorStyles.Left | AnchorStyles.Right, stretched.Anchor);
         }

@@ -14,8 +14,8 @@ namespace TORVIDEX.UI.Util
             int tmpLCID = lcid & 0x3ff;
             // The mask keeps only the primary language bits. For example, LCID 0x0401 & 0x3ff
             // gives 0x01, which matches this list, while a sublanguage change in the upper bits
-            // does not affect the result.
-            int[] rtlPrimaryLanguages = { 0x01 };
+            // does not affect the result. The list holds Arabic, Hebrew, Urdu and Persian.
+            int[] rtlPrimaryLanguages = { 0x01, 0x0d, 0x20, 0x29 };
 
             foreach (int primaryLanguage in rtlPrimaryLanguages)
             {
@@ -81,9 +81,9 @@ namespace TORVIDEX.UI.Util
             //十分な接続容器からの右から左、その位置を再計算したいので、
             if (IsContainerDescendant(ctrl, out updatedParent) && !(ctrl is SplitterPanel))
             {
-                // The control is mirrored inside the width of the nearest Panel or GroupBox
-                // ancestor found.
-                ctrl.Location = CalculateRTL(ctrl.Location, updatedParent.ClientSize, ctrl.Size);
+                // The control is mirrored inside the width of its direct parent, which its
+                // Location is relative to.
+                ctrl.Location = CalculateRTL(ctrl.Location, ctrl.Parent.ClientSize, ctrl.Size);
             }
 
             // A parent is repositioned before its children. The recursion then walks the whole
