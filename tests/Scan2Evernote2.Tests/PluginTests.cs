@@ -20,7 +20,7 @@ namespace Scan2Evernote2.Tests
             plugin.CreateID(ref id);
             string chosen = null;
             string log = Path.Combine(Path.GetTempPath(), "Scan2Evernote2.log");
-            int logged = File.Exists(log) ? File.ReadAllBytes(log).Length : 0;
+            int logged = File.Exists(log) ? (int)new FileInfo(log).Length : 0;
             using (var ui = new Ui()
                 .On<Notebook_Form>(nf =>
                 {
