@@ -218,7 +218,7 @@ namespace Scan2Evernote2 {
 				// The notebook is found by its displayed name. With duplicate names, the notes of
 				// every match are added and the last match becomes noteSyousaiNotebook.
 				for( int intiNF = 0 ; intiNF < listEvernoteOfNotebookForm.Count ; intiNF++) {
-					strEvernoteNotebookName = System.Convert.ToString(listEvernoteOfNotebookForm[intiNF].notebook.Name);
+					strEvernoteNotebookName = listEvernoteOfNotebookForm[intiNF].notebook.Name;
 					if( strreadtextNF == strEvernoteNotebookName ) {
 						if( listEvernoteOfNotebookForm[intiNF].notes.Count > 0 ) {
 							for( int intjNF = 0 ; intjNF < listEvernoteOfNotebookForm[intiNF].notes.Count ; intjNF++ ) {
@@ -326,12 +326,12 @@ namespace Scan2Evernote2 {
          // zero, is shown in KB, so 0.5 MB gives 512.0KB.
          if (fltTempTotalNF >= 1024)
          {
-             fltTempTotalNF /= (float)1024;
+             fltTempTotalNF /= 1024;
              label_circle2.Text = fltTempTotalNF.ToString("f1") + "GB";
          }
          else if (fltTempTotalNF < 1)
          {
-             fltTempTotalNF *= (float)1024;
+             fltTempTotalNF *= 1024;
              label_circle2.Text = fltTempTotalNF.ToString("f1") + "KB";
          }
          else
@@ -348,37 +348,37 @@ namespace Scan2Evernote2 {
 
          syokisettei();
 
-         RefreshTreeView();
+         RefreshListViews();
 
          // Preselection runs only when the shown user matches syousaiInfoOfNotebookForm. That
          // field and eofNotebookForm must be assigned before the form is shown. textBox_UserID is
-         // filled by RefreshTreeView, so that call has to come first.
+         // filled by RefreshListViews, so that call has to come first.
          if (textBox_UserID.Text == syousaiInfoOfNotebookForm.strUserIdValue) {
             int selectItemNumNF = 0;
-            int isPolicyItemNumNF = 0;
-            int isPersonalItemNumNF = 0;
+            int defaultItemNumNF = 0;
+            int chosenItemNumNF = 0;
             bool sw = false;
             // Names are compared as text, and when names repeat the last match wins. The saved
             // notebook takes priority over the account default. Index 0 is used when the default
             // name is not in the list.
             for (selectItemNumNF = 0; selectItemNumNF < listView_Notebook.Items.Count; selectItemNumNF++) {
                if (listView_Notebook.Items[selectItemNumNF].Text == eofNotebookForm.nbDefaultNotebookEOF.Name) {
-                  isPolicyItemNumNF = selectItemNumNF;
+                  defaultItemNumNF = selectItemNumNF;
                }
                if (listView_Notebook.Items[selectItemNumNF].Text == syousaiInfoOfNotebookForm.strNotebookNameValue) {
                   sw = true;
-                  isPersonalItemNumNF = selectItemNumNF;
+                  chosenItemNumNF = selectItemNumNF;
                }
             }//for (selectItemNumNF = 0; selectItemNumNF < listView_Notebook.Items.Count; selectItemNumNF++)
             if (sw) {
-               listView_Notebook.Items[isPersonalItemNumNF].Selected = true;
-               listView_Notebook.Items[isPersonalItemNumNF].Focused = true;
-               WriteLog.Log("Form_Dialog_Load sw == true n={0}", new object[]{isPersonalItemNumNF});
+               listView_Notebook.Items[chosenItemNumNF].Selected = true;
+               listView_Notebook.Items[chosenItemNumNF].Focused = true;
+               WriteLog.Log("Form_Dialog_Load sw == true n={0}", new object[]{chosenItemNumNF});
                sw = false;
             } else {
-               listView_Notebook.Items[isPolicyItemNumNF].Selected = true;
-               listView_Notebook.Items[isPolicyItemNumNF].Focused = true;
-               WriteLog.Log("Form_Dialog_Load sw == false m={0}", new object[]{isPolicyItemNumNF});
+               listView_Notebook.Items[defaultItemNumNF].Selected = true;
+               listView_Notebook.Items[defaultItemNumNF].Focused = true;
+               WriteLog.Log("Form_Dialog_Load sw == false m={0}", new object[]{defaultItemNumNF});
             }
             listView_Notebook.Select();
          }//if (textBox_UserID.Text == syousaiInfoOfNotebookForm.strUserIdValue)
@@ -429,7 +429,7 @@ namespace Scan2Evernote2 {
 
       }//Form_Dialog_Load()
 
-      private void RefreshTreeView() {
+      private void RefreshListViews() {
 			listView_Notebook.Items.Clear();
 			listView_Notebook.View = View.Details;
 			listView_Notebook.Columns.Clear();
@@ -454,19 +454,19 @@ namespace Scan2Evernote2 {
 			//ノートブックの取得ここから
 			string strEvernoteNotebookName ;
 			for( int intiNF = 0 ; intiNF < listEvernoteOfNotebookForm.Count ; intiNF++) {
-				strEvernoteNotebookName = System.Convert.ToString(listEvernoteOfNotebookForm[intiNF].notebook.Name);
+				strEvernoteNotebookName = listEvernoteOfNotebookForm[intiNF].notebook.Name;
 				listView_Notebook.Items.Add(strEvernoteNotebookName);
 			}
 			listView_Notebook.EndUpdate();
 
-      }//RefreshTreeView()
+      }//RefreshListViews()
 
 
       /// <summary>
       /// Creation runs in the shared eofNotebookForm with code 3. An empty name or a closed name
       /// dialog does nothing.
       /// </summary>
-      private void button1_Click(object sender, EventArgs e) {	// ‘新規ノートブックの作成’
+      private void button_NewNotebook_Click(object sender, EventArgs e) {	// ‘新規ノートブックの作成’
 
          FolderName inputFolderName = new FolderName();
          inputFolderName.listEvernoteNotebook_fn = eofNotebookForm.listEvernoteNotebookEOF;
@@ -488,7 +488,7 @@ namespace Scan2Evernote2 {
             listEvernoteOfNotebookForm = eofNotebookForm.listEvernoteNotebookEOF;
             syousaiInfo = eofNotebookForm.syousaiSSEOF;
 
-            RefreshTreeView();
+            RefreshListViews();
 
             int intiNF = 0;
             int intjNF = 0;
@@ -505,14 +505,14 @@ namespace Scan2Evernote2 {
             this.Update();
             listView_Notebook.Focus();
          }
-      }//button1_Click()
+      }//button_NewNotebook_Click()
 
       /// <summary>
       /// 設定保存,OKボタンクリック
       /// </summary>
       /// <param name="sender">sender</param>
       /// <param name="e">e</param>
-      private void button5_Click(object sender, EventArgs e) {	//‘OK’
+      private void button_OK_Click(object sender, EventArgs e) {	//‘OK’
          if (radioButton_Select.Checked) { //選択したノートブックに送信
             listView_Notebook.Enabled = true;
             listView_Note.Enabled = true;
@@ -579,7 +579,7 @@ namespace Scan2Evernote2 {
 
          WriteLog.Log("f  this.Close();", new object[] { });
          this.Close();
-		}//button5_Click()
+		}//button_OK_Click()
 
 
       /// <summary>
@@ -675,32 +675,32 @@ namespace Scan2Evernote2 {
             // Replaced so that later default-notebook lookups and notebook creation use the
             // refreshed form.
             eofNotebookForm = eofnotebook_formNF;
-            RefreshTreeView();
+            RefreshListViews();
 
             int selectItemNumNF = 0;
-            int isPolicyItemNumNF = 0;
-            int isPersonalItemNumNF = 0;
+            int defaultItemNumNF = 0;
+            int chosenItemNumNF = 0;
             bool sw = false;
             // Restores the previously chosen notebook by name, else the account default, else the
             // first row.
             for (selectItemNumNF = 0; selectItemNumNF < listView_Notebook.Items.Count; selectItemNumNF++) {
                if (listView_Notebook.Items[selectItemNumNF].Text == eofNotebookForm.nbDefaultNotebookEOF.Name) {
-                  isPolicyItemNumNF = selectItemNumNF;
+                  defaultItemNumNF = selectItemNumNF;
                }
                if (noteSyousaiNotebook != null && listView_Notebook.Items[selectItemNumNF].Text == noteSyousaiNotebook.Name) {
                   sw = true;
-                  isPersonalItemNumNF = selectItemNumNF;
+                  chosenItemNumNF = selectItemNumNF;
                }
             }//for (selectItemNumNF = 0; selectItemNumNF < listView_Notebook.Items.Count; selectItemNumNF++)
             if (sw) {
-               listView_Notebook.Items[isPersonalItemNumNF].Selected = true;
-               listView_Notebook.Items[isPersonalItemNumNF].Focused = true;
-               WriteLog.Log("button_Renew_Click listView_Notebook.Items[n].Focused = true; n={0}", new object[]{isPersonalItemNumNF});
+               listView_Notebook.Items[chosenItemNumNF].Selected = true;
+               listView_Notebook.Items[chosenItemNumNF].Focused = true;
+               WriteLog.Log("button_Renew_Click listView_Notebook.Items[n].Focused = true; n={0}", new object[]{chosenItemNumNF});
                sw = false;
             } else {
-               listView_Notebook.Items[isPolicyItemNumNF].Selected = true;
-               listView_Notebook.Items[isPolicyItemNumNF].Focused = true;
-               WriteLog.Log("button_Renew_Click listView_Notebook.Items[m].Focused = true; m={0}", new object[]{isPolicyItemNumNF});
+               listView_Notebook.Items[defaultItemNumNF].Selected = true;
+               listView_Notebook.Items[defaultItemNumNF].Focused = true;
+               WriteLog.Log("button_Renew_Click listView_Notebook.Items[m].Focused = true; m={0}", new object[]{defaultItemNumNF});
             }
             listView_Notebook.Select();
             this.Update();
@@ -853,7 +853,6 @@ namespace Scan2Evernote2 {
          ListView curListView = (ListView)sender;
          ListViewHitTestInfo lvhtiNF = curListView.HitTest(e.X, e.Y);
          ListViewItem.ListViewSubItem selectSubItemNF = null;
-         int tmpLastsubItemIndexNF;
          if (lvhtiNF != null && lvhtiNF.Item != null) {
             selectSubItemNF = lvhtiNF.Item.GetSubItemAt(e.X, e.Y);
          }
@@ -876,8 +875,7 @@ namespace Scan2Evernote2 {
                }//if ((selectSubItemNF != null))
                lastListViewItem = lvhtiNF.Item;
                // IndexOf returns -1 when no cell is under the pointer.
-               tmpLastsubItemIndexNF = lvhtiNF.Item.SubItems.IndexOf(selectSubItemNF);
-               lastsubItemIndex = tmpLastsubItemIndexNF;
+               lastsubItemIndex = lvhtiNF.Item.SubItems.IndexOf(selectSubItemNF);
             }
          }//if ((lvhtiNF != null)&&(lvhtiNF.Item != null))
       }//listView_Note_MouseMove()
@@ -930,7 +928,7 @@ namespace Scan2Evernote2 {
          this.button_NewNotebook.TabIndex = 4;
          this.button_NewNotebook.Text = "新規ノートブックの作成...";
          this.button_NewNotebook.UseVisualStyleBackColor = true;
-         this.button_NewNotebook.Click += new System.EventHandler(this.button1_Click);
+         this.button_NewNotebook.Click += new System.EventHandler(this.button_NewNotebook_Click);
          // 
          // button_Renew
          // 
@@ -977,7 +975,7 @@ namespace Scan2Evernote2 {
          this.button_OK.TabIndex = 5;
          this.button_OK.Text = "OK";
          this.button_OK.UseVisualStyleBackColor = true;
-         this.button_OK.Click += new System.EventHandler(this.button5_Click);
+         this.button_OK.Click += new System.EventHandler(this.button_OK_Click);
          // 
          // button_Cancel
          // 
