@@ -112,10 +112,10 @@ namespace Scan2Evernote2
         /// Delegates for Invoke, used to run dialogs and label updates on the UI thread from the
         /// worker threads.
         /// </summary>
-        delegate void SetFocusDelegate(SendError err);
-        delegate void SetFocusDelegate2();
+        delegate void SendErrorDelegate(SendError err);
+        delegate void VoidDelegate();
         delegate DialogResult ShowErrorMessageDelegate(string errorMessage, string caption, MessageBoxButtons mbbtn);
-        delegate string strSetFocusDelegate3();
+        delegate string StringDelegate();
         public EvernoteOperationForm()
         {
             InitializeComponent();
@@ -264,13 +264,13 @@ namespace Scan2Evernote2
             // resumes as soon as Set runs. ewh is an AutoResetEvent: Set releases one WaitOne and
             // resets. If Set comes before the upload thread waits, the signal is kept and the next
             // WaitOne returns at once.
-            this.Invoke(new SetFocusDelegate2(page_Tick));
+            this.Invoke(new VoidDelegate(page_Tick));
             ewh.Set();
         }
 
         private void EvernoteOperationForm_Load(object sender, EventArgs e)
         {
-            this.Font = new Font(TorvidexLoc.Instance.FontStyle, (float)TorvidexLoc.Instance.FontSize);
+            this.Font = new Font(TorvidexLoc.Instance.FontStyle, TorvidexLoc.Instance.FontSize);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
             this.Text = TorvidexLoc.Instance.Loc("Processing");
             button_interruption.Text = TorvidexLoc.Instance.Loc("&Abort");
@@ -449,14 +449,14 @@ namespace Scan2Evernote2
                 // belongs to the UI thread.
                 TORVIDEX.UI.TorvidexMessageBox.Show(TorvidexLoc.Instance.Loc("Not connected to the network. Check the network status."),
                     TorvidexLoc.Instance.Loc(""), MessageBoxButtons.OK, TorvidexLoc.Instance.Locale);
-                this.Invoke(new SetFocusDelegate2(close));
+                this.Invoke(new VoidDelegate(close));
             }
             catch (Thrift.Transport.TTransportException)
             {
                 TORVIDEX.UI.TorvidexMessageBox.Show(TorvidexLoc.Instance.Loc("Not connected to the network. Check the network status."),
                     TorvidexLoc.Instance.Loc(""), MessageBoxButtons.OK, TorvidexLoc.Instance.Locale);
                 WriteLog.Log("1 close");
-                this.Invoke(new SetFocusDelegate2(close));
+                this.Invoke(new VoidDelegate(close));
             }
             catch (Evernote.EDAM.Error.EDAMUserException edamex)
             {
@@ -469,7 +469,7 @@ namespace Scan2Evernote2
                     this.Invoke(new ShowErrorMessageDelegate(ShowErrMessageBox),
                              TorvidexLoc.Instance.Loc("Invalid account. Check the account status."), TorvidexLoc.Instance.Loc("Error"), MessageBoxButtons.OK);
                     isBtnRenew = false;
-                    this.Invoke(new SetFocusDelegate2(close));
+                    this.Invoke(new VoidDelegate(close));
                 }
                 else
                 {
@@ -479,7 +479,7 @@ namespace Scan2Evernote2
                           MessageBoxOptions.DefaultDesktopOnly, TorvidexLoc.Instance.Locale);
 
                     this.isEDAMUserExceptionEOf = true;
-                    this.Invoke(new SetFocusDelegate2(ac_mw));
+                    this.Invoke(new VoidDelegate(ac_mw));
                     if (this.isOpenEOF)
                     {
                         // This runs inside a catch, which the catches below do not cover, so an
@@ -497,7 +497,7 @@ namespace Scan2Evernote2
                                 TorvidexLoc.Instance.Loc("Error occurred."), TorvidexLoc.Instance.Loc("Error"), MessageBoxButtons.OK);
                         }
                         WriteLog.Log("2 close");
-                        this.Invoke(new SetFocusDelegate2(close));
+                        this.Invoke(new VoidDelegate(close));
                     }
                 }
             }
@@ -506,13 +506,13 @@ namespace Scan2Evernote2
                 WriteLog.Log("AccessUrlProc Exception{0}", ex.ToString());
                 this.Invoke(new ShowErrorMessageDelegate(ShowErrMessageBox),
                     TorvidexLoc.Instance.Loc("Error occurred."), TorvidexLoc.Instance.Loc("Error"), MessageBoxButtons.OK);
-                this.Invoke(new SetFocusDelegate2(close));
+                this.Invoke(new VoidDelegate(close));
             }
         }
 
         public string check_local()
         {
-            if (TorvidexLoc.Instance.Locale == 2052)
+            if (TorvidexLoc.Instance.Locale == (int)TorvidexLoc.LCID.Chinese_PRC)
             {
                 ServiceHost_url = "app.yinxiang.com";
                 var userStoreTrans = new THttpClient(new Uri("https://" + ServiceHost_url + "/edam/user"));
@@ -529,8 +529,7 @@ namespace Scan2Evernote2
                 {
                     ServiceHost_url = "www.evernote.com";
                 }
-                string returnUrl = ServiceHost_url;
-                var userStoreTrans = new THttpClient(new Uri("https://" + returnUrl + "/edam/user"));
+                var userStoreTrans = new THttpClient(new Uri("https://" + ServiceHost_url + "/edam/user"));
                 var userStore = new Evernote.EDAM.UserStore.UserStore.Client(new TBinaryProtocol(userStoreTrans));
                 bootstrapProfile_list = userStore.getBootstrapInfo("en_US");
             }
@@ -539,7 +538,7 @@ namespace Scan2Evernote2
             {
                 return bootstrapProfile_list.Profiles[0].Settings.ServiceHost;
             }
-            this.Invoke(new SetFocusDelegate2(toMainlandChinaLocal));
+            this.Invoke(new VoidDelegate(toMainlandChinaLocal));
             // The index comes from the dialog closed just above and must be a valid index into
             // Profiles.
             return bootstrapProfile_list.Profiles[this.getMainlandChinaLocalSelectEOF.comboxSelectedIndex].Settings.ServiceHost;
@@ -567,7 +566,7 @@ namespace Scan2Evernote2
             }
             catch (WebException exws)
             {
-                var stream = (System.IO.Stream)exws.Response.GetResponseStream();
+                var stream = exws.Response.GetResponseStream();
                 using (var sr = new System.IO.StreamReader(stream))
                 {
                     this.strHtmlEOF = sr.ReadToEnd();
@@ -578,28 +577,28 @@ namespace Scan2Evernote2
                 this.Invoke(new ShowErrorMessageDelegate(ShowErrMessageBox),
                     TorvidexLoc.Instance.Loc("Not connected to the network. Check the network status."), TorvidexLoc.Instance.Loc("Error"), MessageBoxButtons.OK);
                 WriteLog.Log("3 close");
-                this.Invoke(new SetFocusDelegate2(close));
+                this.Invoke(new VoidDelegate(close));
             }
             catch (Evernote.EDAM.Error.EDAMUserException edamex)
             {
                 WriteLog.Log("  access_evernote()アカウントが無効1 edamex{0}", edamex);
                 this.Invoke(new ShowErrorMessageDelegate(ShowErrMessageBox),
                     TorvidexLoc.Instance.Loc("Invalid account. Check the account status."), TorvidexLoc.Instance.Loc("Error"), MessageBoxButtons.OK);
-                this.Invoke(new SetFocusDelegate2(close));
+                this.Invoke(new VoidDelegate(close));
             }
             catch (Evernote.EDAM.Error.EDAMSystemException edamsex)
             {
                 if (edamsex.ErrorCode == Evernote.EDAM.Error.EDAMErrorCode.RATE_LIMIT_REACHED)
                 {
-                    string limit_url = TorvidexLoc.Instance.Loc("Could not access the server. Retry after {0} minutes.");
+                    string limit_message = TorvidexLoc.Instance.Loc("Could not access the server. Retry after {0} minutes.");
                     // RateLimitDuration is in seconds and is rounded up to whole minutes: 61 s
                     // shows 2, and 120 s also shows 2.
-                    limit_url = string.Format(limit_url, Math.Ceiling(edamsex.RateLimitDuration / 60.0).ToString());
+                    limit_message = string.Format(limit_message, Math.Ceiling(edamsex.RateLimitDuration / 60.0).ToString());
                     this.Invoke(new ShowErrorMessageDelegate(ShowErrMessageBox),
-                        limit_url, TorvidexLoc.Instance.Loc("Error"), MessageBoxButtons.OK);
+                        limit_message, TorvidexLoc.Instance.Loc("Error"), MessageBoxButtons.OK);
                 }
                 WriteLog.Log("4 close");
-                this.Invoke(new SetFocusDelegate2(close));
+                this.Invoke(new VoidDelegate(close));
             }
             catch (Evernote.EDAM.Error.EDAMNotFoundException ednex)
             {
@@ -627,7 +626,7 @@ namespace Scan2Evernote2
             catch (System.Net.WebException exw)
             {
                 WriteLog.Log("newnote_eo WebException ex{0}", exw);
-                var stream = (System.IO.Stream)exw.Response.GetResponseStream();
+                var stream = exw.Response.GetResponseStream();
                 using (var sr = new System.IO.StreamReader(stream))
                 {
                     this.strHtmlEOF = sr.ReadToEnd();
@@ -646,9 +645,9 @@ namespace Scan2Evernote2
                 WriteLog.Log("newnote_eo EDAMSystemException{0}", edamsex.ToString());
                 if (edamsex.ErrorCode == Evernote.EDAM.Error.EDAMErrorCode.RATE_LIMIT_REACHED)
                 {
-                    string limit_url = TorvidexLoc.Instance.Loc("Could not access the server. Retry after {0} minutes.");
-                    limit_url = string.Format(limit_url, Math.Ceiling(edamsex.RateLimitDuration / 60.0).ToString());
-                    TORVIDEX.UI.TorvidexMessageBox.Show(limit_url, TorvidexLoc.Instance.Locale);
+                    string limit_message = TorvidexLoc.Instance.Loc("Could not access the server. Retry after {0} minutes.");
+                    limit_message = string.Format(limit_message, Math.Ceiling(edamsex.RateLimitDuration / 60.0).ToString());
+                    TORVIDEX.UI.TorvidexMessageBox.Show(limit_message, TorvidexLoc.Instance.Locale);
                 }
             }
             catch (Evernote.EDAM.Error.EDAMNotFoundException ednex)
@@ -674,8 +673,8 @@ namespace Scan2Evernote2
                 if (syousaiSSEOF.strOauthTokenValue == string.Empty 
                     || syousaiSSEOF.strOauthTokenValue == null)
                 {
-                    WriteLog.Log("   Invoke(new SetFocusDelegate2(ac_mw));");
-                    this.Invoke(new SetFocusDelegate2(ac_mw));
+                    WriteLog.Log("   Invoke(new VoidDelegate(ac_mw));");
+                    this.Invoke(new VoidDelegate(ac_mw));
                 }
                 else
                 {
@@ -689,7 +688,7 @@ namespace Scan2Evernote2
                     syousaiSSEOF.strOauthTokenValue = this.strAuthTokenEOF;
                     nb();
                     WriteLog.Log("5 close");
-                    this.Invoke(new SetFocusDelegate2(close));
+                    this.Invoke(new VoidDelegate(close));
                 }
             }
             catch (Evernote.EDAM.Error.EDAMUserException edamex)
@@ -701,12 +700,12 @@ namespace Scan2Evernote2
             {
                 if (edamsex.ErrorCode == Evernote.EDAM.Error.EDAMErrorCode.RATE_LIMIT_REACHED)
                 {
-                    string limit_url=TorvidexLoc.Instance.Loc("Could not access the server. Retry after {0} minutes.");
-                    limit_url = string.Format(limit_url, Math.Ceiling(edamsex.RateLimitDuration / 60.0).ToString());
-                    TORVIDEX.UI.TorvidexMessageBox.Show(limit_url,
+                    string limit_message=TorvidexLoc.Instance.Loc("Could not access the server. Retry after {0} minutes.");
+                    limit_message = string.Format(limit_message, Math.Ceiling(edamsex.RateLimitDuration / 60.0).ToString());
+                    TORVIDEX.UI.TorvidexMessageBox.Show(limit_message,
                         TorvidexLoc.Instance.Locale);
                     WriteLog.Log("6 close");
-                    this.Invoke(new SetFocusDelegate2(close));
+                    this.Invoke(new VoidDelegate(close));
                 }
                 else
                 {
@@ -735,7 +734,7 @@ namespace Scan2Evernote2
             access_evernote();
             nb();
             WriteLog.Log("7 close");
-            this.Invoke(new SetFocusDelegate2(close));
+            this.Invoke(new VoidDelegate(close));
         }
 
         /// <summary>
@@ -747,7 +746,7 @@ namespace Scan2Evernote2
             new_note(syousaiSSEOF, this.strFilePaths);
             System.Threading.Thread.Sleep(1000);
             WriteLog.Log("8 close");
-            this.Invoke(new SetFocusDelegate2(close));
+            this.Invoke(new VoidDelegate(close));
         }
 
         /// <summary>
@@ -826,8 +825,7 @@ namespace Scan2Evernote2
                 {
                     ServiceHost_url = syousaiSSEOF.strServiceHostUrlValue;
                 }
-                string returnUrl = ServiceHost_url;
-                var userStoreTrans = new THttpClient(new Uri("https://" + returnUrl + "/edam/user"));
+                var userStoreTrans = new THttpClient(new Uri("https://" + ServiceHost_url + "/edam/user"));
                 var userStore = new Evernote.EDAM.UserStore.UserStore.Client(new TBinaryProtocol(userStoreTrans));
                 if (this.strSansyouHtmlEOF != null)
                 {
@@ -835,20 +833,20 @@ namespace Scan2Evernote2
                     {
                         // Only the first '&'-separated item is used. It is unescaped, and
                         // everything after its first '=' is the token: "token=x%2Cy&v=1" gives
-                        // "x,y". Without '=', enalt is -1 and the whole item becomes the token.
-                        var abc = this.strSansyouHtmlEOF.Split('&');
-                        string str_s_all = string.Empty;
+                        // "x,y". Without '=', equalsIndex is -1 and the whole item becomes the token.
+                        var pairs = this.strSansyouHtmlEOF.Split('&');
+                        string firstPair = string.Empty;
                         int i = 0;
-                        foreach (var s1 in abc)
+                        foreach (var pair in pairs)
                         {
                             if (i == 0)
                             {
-                                str_s_all = Uri.UnescapeDataString(s1);
+                                firstPair = Uri.UnescapeDataString(pair);
                                 i++;
                             }
                         }
-                        int enalt = str_s_all.IndexOf("=");
-                        string authToken = str_s_all.Substring(enalt + 1);
+                        int equalsIndex = firstPair.IndexOf("=");
+                        string authToken = firstPair.Substring(equalsIndex + 1);
                         WriteLog.Log("  access_evernote()  strAuthTokenEOF = str_s_all;");
                         this.strAuthTokenEOF = authToken;
                     }
@@ -865,7 +863,7 @@ namespace Scan2Evernote2
                 }
                 if (!this.isBtnCreatNotebook)
                 {
-                    Evernote.EDAM.Type.User userinfoCircle = userStore.getUser(this.strAuthTokenEOF);;
+                    Evernote.EDAM.Type.User userinfoCircle = userStore.getUser(this.strAuthTokenEOF);
                     syousaiSSEOF.strUserIdValue = userinfoCircle.Username;
                     int64CircleTotal = userinfoCircle.Accounting.UploadLimit;
                 }
@@ -1079,8 +1077,7 @@ namespace Scan2Evernote2
                 {
                     ServiceHost_url = syousaiSSEOF.strServiceHostUrlValue;
                 }
-                string returnUrl = ServiceHost_url;
-                var userStoreTrans = new THttpClient(new Uri("https://" + returnUrl + "/edam/user"));
+                var userStoreTrans = new THttpClient(new Uri("https://" + ServiceHost_url + "/edam/user"));
                 var userStore = new Evernote.EDAM.UserStore.UserStore.Client(new TBinaryProtocol(userStoreTrans));
                 string authToken = syousaiSSEOF.strOauthTokenValue;
                 //ユーザストア UserStore サービスから、現在のユーザアカウントで通信先の Note ストアに接続するため URL を取得
@@ -1136,7 +1133,7 @@ namespace Scan2Evernote2
                     {
                         this.intRestNumPagesEOF = this.intPagemaxEOF - this.intPagesEOF + 1;
                         SendError waitError = new SendError(this.intRestNumPagesEOF);
-                        this.Invoke(new SetFocusDelegate(showErrDialog), waitError);
+                        this.Invoke(new SendErrorDelegate(showErrDialog), waitError);
                         WorkerThread();
                         if (ErrRes == 3)
                         {
@@ -1172,7 +1169,6 @@ namespace Scan2Evernote2
                     }
                     Note newNote = new Note();
                     newNote.Title = fi.Name;
-                    System.Drawing.ImageConverter imgconv = new System.Drawing.ImageConverter();
                     // The en-media hash attribute below must equal this MD5 for the note to
                     // reference the resource.
                     byte[] imgMD5 = new System.Security.Cryptography.MD5CryptoServiceProvider().ComputeHash(inArray);
@@ -1236,7 +1232,7 @@ namespace Scan2Evernote2
                     }
                     else if (string.IsNullOrEmpty(ServiceHost_url))
                     {
-                        ServiceHost_url = (string)this.Invoke(new strSetFocusDelegate3(check_local));
+                        ServiceHost_url = (string)this.Invoke(new StringDelegate(check_local));
                         ss.strServiceHostUrlValue = ServiceHost_url;
                     }
                     // The user store and note store clients are rebuilt for every file.
@@ -1292,7 +1288,7 @@ namespace Scan2Evernote2
                     // file shows the dialog.
                     if (this.isWaiting == false)
                     {
-                        this.Invoke(new SetFocusDelegate2(this.page_Tick));
+                        this.Invoke(new VoidDelegate(this.page_Tick));
                         WriteLog.Log("intPagesEOF{0}", this.intPagesEOF);
                     }
                     this.filestream.Close();
@@ -1304,19 +1300,18 @@ namespace Scan2Evernote2
                         TorvidexLoc.Instance.Loc(""), MessageBoxButtons.OK, TorvidexLoc.Instance.Locale);
                     this.intRestNumPagesEOF = this.intPagemaxEOF - this.intPagesEOF + 1;
                     err = new SendError(this.intRestNumPagesEOF);
-                    this.Invoke(new SetFocusDelegate(showErrDialog), err);
+                    this.Invoke(new SendErrorDelegate(showErrDialog), err);
                 }
                 catch (Thrift.Transport.TTransportException ttex)
                 {
                     WriteLog.Log("new_note TTransportException ttex{0}", ttex);
-                    string exTop = ttex.GetBaseException().Message;
                     TorvidexMessageBox.Show(TorvidexLoc.Instance.Loc("Processing failed. Check the network and account status."),
                         TorvidexLoc.Instance.Loc(""), MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1,
                         MessageBoxOptions.DefaultDesktopOnly, TorvidexLoc.Instance.Locale);
 
                     this.intRestNumPagesEOF = this.intPagemaxEOF - this.intPagesEOF + 1;
                     err = new SendError(this.intRestNumPagesEOF);
-                    this.Invoke(new SetFocusDelegate(showErrDialog), err);
+                    this.Invoke(new SendErrorDelegate(showErrDialog), err);
                 }
                 catch (Evernote.EDAM.Error.EDAMUserException edamex)
                 {
@@ -1329,7 +1324,7 @@ namespace Scan2Evernote2
                             TorvidexLoc.Instance.Loc(""), MessageBoxButtons.OK, TorvidexLoc.Instance.Locale);
                         this.intRestNumPagesEOF = this.intPagemaxEOF - this.intPagesEOF + 1;
                         err = new SendError(this.intRestNumPagesEOF);
-                        this.Invoke(new SetFocusDelegate(showErrDialog), err);
+                        this.Invoke(new SendErrorDelegate(showErrDialog), err);
                     }
                     else 
                     {
@@ -1355,7 +1350,7 @@ namespace Scan2Evernote2
 
                     this.intRestNumPagesEOF = this.intPagemaxEOF - this.intPagesEOF + 1;
                     err = new SendError(this.intRestNumPagesEOF);
-                    this.Invoke(new SetFocusDelegate(showErrDialog), err);
+                    this.Invoke(new SendErrorDelegate(showErrDialog), err);
                 }
                 catch (Exception ex)
                 {
@@ -1372,7 +1367,7 @@ namespace Scan2Evernote2
                     {
                         this.intRestNumPagesEOF = this.intPagemaxEOF - this.intPagesEOF + 1;
                         err = new SendError(this.intRestNumPagesEOF);
-                        this.Invoke(new SetFocusDelegate(showErrDialog), err);
+                        this.Invoke(new SendErrorDelegate(showErrDialog), err);
                     }
                 }
             }
@@ -1462,15 +1457,7 @@ namespace Scan2Evernote2
                     // into the chosen folder. An existing file is replaced only after the user
                     // agrees; declining skips it. Either way the last file moves i past the end,
                     // so the upload does not go on with the files handled here.
-                    int i1 = 0;
-                    if (this.isWaiting == true)
-                    {
-                        i1 = this.i;
-                    }
-                    else
-                    {
-                        i1 = this.i;
-                    }
+                    int i1 = this.i;
                     for (int k = i1; k < this.intPagemaxEOF; k++)
                     {
                         System.IO.FileInfo fi = new System.IO.FileInfo(this.strFilePaths[k]);
@@ -1491,10 +1478,10 @@ namespace Scan2Evernote2
                         }
                         if (System.IO.File.Exists(destFileName))
                         {
-                            DialogResult returnValueStr=TorvidexMessageBox.Show(TorvidexLoc.Instance.Loc("The same file already exists. Overwrite?"),
+                            DialogResult overwriteResult=TorvidexMessageBox.Show(TorvidexLoc.Instance.Loc("The same file already exists. Overwrite?"),
                                 TorvidexLoc.Instance.Loc(""),
                                 MessageBoxButtons.YesNo, TorvidexLoc.Instance.Locale);
-                            if (returnValueStr == System.Windows.Forms.DialogResult.Yes)
+                            if (overwriteResult == System.Windows.Forms.DialogResult.Yes)
                             {
                                 System.IO.File.Copy(this.strFilePaths[k], destFileName, true);
                                 if (k == this.intPagemaxEOF - 1)
@@ -1530,7 +1517,7 @@ namespace Scan2Evernote2
                             {
                                 // Progress counts copied files as done.
                                 this.intPagesEOF = k + 1;
-                                this.Invoke(new SetFocusDelegate2(this.page_Tick));
+                                this.Invoke(new VoidDelegate(this.page_Tick));
                              }
                         }
                     }
@@ -1635,7 +1622,7 @@ namespace Scan2Evernote2
                 {
                     // Invoke called from the UI thread runs the call directly, so both branches
                     // reopen the dialog at once.
-                    this.Invoke(new SetFocusDelegate(showErrDialog), err);
+                    this.Invoke(new SendErrorDelegate(showErrDialog), err);
                 }
                 else
                 {
