@@ -80,23 +80,23 @@ namespace Scan2Evernote2
                         // strMainWindowHtml. It sits between "oauth_token_secret=" and
                         // "&oauth_callback", so the secret must come right before the callback
                         // pair. For example, with intSIdx 10 the value starts at 29. If intMIdx is
-                        // 35, intLenth is 6. If either marker is absent, Substring throws and the
+                        // 35, intLength is 6. If either marker is absent, Substring throws and the
                         // general catch below swallows the error.
                         int intSIdx = strMainWindowHtml.IndexOf("oauth_token_secret=");
                         int intMIdx = strMainWindowHtml.IndexOf("&oauth_callback");
-                        int intLenth = (intMIdx - 1) - ((intSIdx + "oauth_token_secret=".Length - 1));
-                        string strOauthTokenSecret = strMainWindowHtml.Substring(intSIdx + "oauth_token_secret=".Length, intLenth);
+                        int intLength = (intMIdx - 1) - ((intSIdx + "oauth_token_secret=".Length - 1));
+                        string strOauthTokenSecret = strMainWindowHtml.Substring(intSIdx + "oauth_token_secret=".Length, intLength);
                         MainWindowSs.strTokenSecretValue = strOauthTokenSecret;
                         string strUrl = " https://" + MainWindowSs.strServiceHostUrlValue + "/oauth ";
 
-                        Uri strUri = new Uri(strUrl);
+                        Uri uriOauth = new Uri(strUrl);
 
                         // Only scheme, host, port and path enter the signature base string. The
                         // text is unescaped first and then encoded once.
-                        string strOriginalUrl = Utility.UrlEncode(strUri.GetComponents(UriComponents.Scheme | UriComponents.Host | UriComponents.Port | UriComponents.Path, UriFormat.Unescaped));
+                        string strOriginalUrl = Utility.UrlEncode(uriOauth.GetComponents(UriComponents.Scheme | UriComponents.Host | UriComponents.Port | UriComponents.Path, UriFormat.Unescaped));
                         MethodType eMethodType = MethodType.Post;
                         WriteLog.Log(" MethodType mt = MethodType.Post;");
-                        string strMethod = eMethodType.ToUpperString(); ;
+                        string strMethod = eMethodType.ToUpperString();
                         Parameter oauth_callback = new Parameter("oauth_callback", "http://localhost/myapp");
 
                         oauth_callback.value = Utility.UrlEncode(oauth_callback.value);//javaでの parameter2.value = OAuth.percentEncode(parameter2.value) に当たる。コードとトークンだけencodeが必要のようである。これやらないと動かない。デバック時はU+30**以外はUnicode-Escape表示になるのは解決できなかった。文字化けしていそうだが、動作確認としてはOK
@@ -127,7 +127,7 @@ namespace Scan2Evernote2
                         // If the token secret were empty, the key would end with '&'.
                         string strHmacKeyBase = Utility.UrlEncode("YOUR_CONSUMER_SECRET") + "&" + oauth_token_secret.value;
                         WriteLog.Log(" strHmacKeyBase.Length ={0}", strHmacKeyBase.Length);
-                        Parameter oaut_signature = new Parameter("oauth_signature", string.Empty);
+                        Parameter oauth_signature = new Parameter("oauth_signature", string.Empty);
 
 
                         using (HMAC hmac = new HMACSHA1(Encoding.UTF8.GetBytes(strHmacKeyBase)))
@@ -135,7 +135,7 @@ namespace Scan2Evernote2
                             byte[] bytHashRaw = hmac.ComputeHash(Encoding.UTF8.GetBytes(strBaseString));
                             // The Base64 signature is URL-encoded because '+', '/' and '=' must
                             // not appear raw inside the header value.
-                            oaut_signature.value = Utility.UrlEncode(Convert.ToBase64String(bytHashRaw));
+                            oauth_signature.value = Utility.UrlEncode(Convert.ToBase64String(bytHashRaw));
                         }
 
                         // リクエスト作成
@@ -143,7 +143,7 @@ namespace Scan2Evernote2
                         req = (HttpWebRequest)HttpWebRequest.Create(strUrl);
 
                         // リクエストヘッダ作成
-                        string str_oauth = "OAuth " + consumerKey.name + "=\"" + consumerKey.value + "\"," + oauth_nonce.name + "=\"" + oauth_nonce.value + "\"," + oauth_timestamp.name + "=\"" + oauth_timestamp.value + "\"," + oauth_signature_method.name + "=\"" + oauth_signature_method.value + "\"," + oauth_version.name + "=\"" + oauth_version.value + "\"," + oauth_token.name + "=\"" + oauth_token.value + "\"," + oaut_signature.name + "=\"" + oaut_signature.value + "\"," + oauth_verifier.name + "=\"" + oauth_verifier.value + "\"";
+                        string str_oauth = "OAuth " + consumerKey.name + "=\"" + consumerKey.value + "\"," + oauth_nonce.name + "=\"" + oauth_nonce.value + "\"," + oauth_timestamp.name + "=\"" + oauth_timestamp.value + "\"," + oauth_signature_method.name + "=\"" + oauth_signature_method.value + "\"," + oauth_version.name + "=\"" + oauth_version.value + "\"," + oauth_token.name + "=\"" + oauth_token.value + "\"," + oauth_signature.name + "=\"" + oauth_signature.value + "\"," + oauth_verifier.name + "=\"" + oauth_verifier.value + "\"";
 
                         WriteLog.Log(" str_oauth.Length ={0}", str_oauth.Length);
                         req.Headers[HttpRequestHeader.Authorization] = str_oauth;

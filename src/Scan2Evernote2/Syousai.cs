@@ -95,7 +95,7 @@ namespace Scan2Evernote2
         /// </summary>
         public Syousai(bool bl_account)
         {
-            this.intIsAccountValue = bl_account ? 1 : 0; ;
+            this.intIsAccountValue = bl_account ? 1 : 0;
         }
 
         /// <summary>

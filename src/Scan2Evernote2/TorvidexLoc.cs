@@ -35,11 +35,11 @@ namespace Scan2Evernote2
                 // The translation of the key "MS Sans Serif/8" is expected as "face/size". For
                 // example, "Arial/10" gives "Arial". With no translation, Loc returns the key
                 // itself, which yields the same default.
-                string cej = TorvidexLoc.Instance.Loc("MS Sans Serif/8");
-                string[] ceja = (cej.Split(new Char[] { '/' }));
-                if (ceja.Length == 2)
+                string fontSetting = TorvidexLoc.Instance.Loc("MS Sans Serif/8");
+                string[] fontParts = fontSetting.Split(new Char[] { '/' });
+                if (fontParts.Length == 2)
                 {
-                    return ceja[0];
+                    return fontParts[0];
                 }
                 else
                 {
@@ -53,13 +53,13 @@ namespace Scan2Evernote2
             {
                 const int default_size = 8;
 
-                string cej = TorvidexLoc.Instance.Loc("MS Sans Serif/8");
-                string[] ceja = (cej.Split(new Char[] { '/' }));
-                if (ceja.Length == 2)
+                string fontSetting = TorvidexLoc.Instance.Loc("MS Sans Serif/8");
+                string[] fontParts = fontSetting.Split(new Char[] { '/' });
+                if (fontParts.Length == 2)
                 {
                     // int.Parse throws FormatException when the part after '/' is not an integer.
                     // Any '~' suffix has already been cut off by Loc.
-                    return int.Parse(ceja[1]); 
+                    return int.Parse(fontParts[1]); 
                 }
                 else
                 {

@@ -9,7 +9,7 @@ namespace TORVIDEX.UI
     {
         #region Methods
 
-        protected bool isLayoutRithToLeftEnv(int lcid)
+        protected bool isLayoutRightToLeftEnv(int lcid)
         {
             return Utility.isLayoutRightToLeftEnv(lcid);
 
