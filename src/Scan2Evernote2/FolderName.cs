@@ -26,7 +26,7 @@ namespace Scan2Evernote2
 
         private void FolderName_Load(object sender, EventArgs e)
         {
-            this.Font = new Font(TorvidexLoc.Instance.FontStyle, (float)TorvidexLoc.Instance.FontSize);
+            this.Font = new Font(TorvidexLoc.Instance.FontStyle, TorvidexLoc.Instance.FontSize);
             this.Text = TorvidexLoc.Instance.Loc("Create new notebook");
             label_FolderName.Text = TorvidexLoc.Instance.Loc("Notebook name:");
             button_OK.Text = TorvidexLoc.Instance.Loc("OK");

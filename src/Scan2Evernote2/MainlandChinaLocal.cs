@@ -25,7 +25,7 @@ namespace Scan2Evernote2
 
         private void MainlandChinaLocal_Load(object sender, EventArgs e)
         {
-            this.Font = new Font(TorvidexLoc.Instance.FontStyle, (float)TorvidexLoc.Instance.FontSize);
+            this.Font = new Font(TorvidexLoc.Instance.FontStyle, TorvidexLoc.Instance.FontSize);
             this.Text = TorvidexLoc.Instance.Loc("Select the service");
             label_Local.Text = TorvidexLoc.Instance.Loc("Select the service to connect to.");
             button_OK.Text = TorvidexLoc.Instance.Loc("OK");

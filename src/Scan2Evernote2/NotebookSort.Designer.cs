@@ -9,8 +9,7 @@ namespace Scan2Evernote2
         {
             EvernoteNotebook EN1 = (EvernoteNotebook)x;
             EvernoteNotebook EN2 = (EvernoteNotebook)y;
-            int ret = String.Compare(EN1.notebook.Name, EN2.notebook.Name);
-            return ret;
+            return String.Compare(EN1.notebook.Name, EN2.notebook.Name);
         }
     }
 }

@@ -27,7 +27,7 @@ namespace Scan2Evernote2
 
         private void SendError_Load(object sender, EventArgs e)
         {
-            this.Font = new Font(TorvidexLoc.Instance.FontStyle, (float)TorvidexLoc.Instance.FontSize);
+            this.Font = new Font(TorvidexLoc.Instance.FontStyle, TorvidexLoc.Instance.FontSize);
             this.Text = TorvidexLoc.Instance.Loc("Sending error");
             label_Message.Text = string.Format(TorvidexLoc.Instance.Loc("{0} file(s) could not be sent. Retry, save them to a folder, or cancel."), intRestNumPagesSE);
             button_Retry.Text = TorvidexLoc.Instance.Loc("&Retry");
