@@ -100,7 +100,7 @@ namespace Scan2Evernote2
         /// seeded alike.
         /// </summary>
         private static readonly Random random = new Random();
-        public string s = string.Empty;
+        public string strProgressEOF = string.Empty;
         public int flagEOF = 0;
         /// <summary>
         /// Lock object for _IsActionSpinner, which the UI thread writes and the spinner thread
@@ -194,8 +194,8 @@ namespace Scan2Evernote2
             progressBar1.Minimum = 0;
             progressBar1.Maximum = this.intPagemaxEOF;
             progressBar1.Value = this.intPagesEOF;
-            this.s = this.intPagesEOF.ToString() + '/' + this.intPagemaxEOF.ToString();
-            label_Description.Text = TorvidexLoc.Instance.Loc("Sending files.") + s;
+            this.strProgressEOF = this.intPagesEOF.ToString() + '/' + this.intPagemaxEOF.ToString();
+            label_Description.Text = TorvidexLoc.Instance.Loc("Sending files.") + strProgressEOF;
         }
         /// <summary>
         /// The spinner starts for every job, and intNoEOF picks the worker. 2 gets a request token
