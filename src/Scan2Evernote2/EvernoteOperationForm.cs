@@ -847,7 +847,7 @@ namespace Scan2Evernote2
                         }
                         int equalsIndex = firstPair.IndexOf("=");
                         string authToken = firstPair.Substring(equalsIndex + 1);
-                        WriteLog.Log("  access_evernote()  strAuthTokenEOF = str_s_all;");
+                        WriteLog.Log("  access_evernote()  strAuthTokenEOF = authToken;");
                         this.strAuthTokenEOF = authToken;
                     }
                     else
