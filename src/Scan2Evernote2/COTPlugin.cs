@@ -176,6 +176,7 @@ namespace Scan2Evernote2
                 }
                 Notebook_Form nf = Prepare(new Notebook_Form(eof.listEvernoteNotebookEOF, eof.syousaiSSEOF), eof, ssSaved);
                 nf.ShowDialog(owner);
+                nf.Dispose();
                 if (nf.isOKNF || nf.isLogout)
                 {
                     dicSyousai[id] = nf.syousaiInfo;
