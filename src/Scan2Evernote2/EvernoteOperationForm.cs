@@ -1455,8 +1455,8 @@ namespace Scan2Evernote2
                     this.ErrRes = 2;
                     // Copies the files from i, the one that failed or was paused, up to the end
                     // into the chosen folder. An existing file is replaced only after the user
-                    // agrees; declining skips it. Either way the last file moves i past the end,
-                    // so the upload does not go on with the files handled here.
+                    // agrees; declining skips it. Once all are handled, i moves past the end, so
+                    // the upload does not go on with the files handled here.
                     int i1 = this.i;
                     for (int k = i1; k < this.intPagemaxEOF; k++)
                     {
@@ -1484,27 +1484,15 @@ namespace Scan2Evernote2
                             if (overwriteResult == System.Windows.Forms.DialogResult.Yes)
                             {
                                 System.IO.File.Copy(this.strFilePaths[k], destFileName, true);
-                                if (k == this.intPagemaxEOF - 1)
-                                {
-                                    this.i = k + 1;
-                                }
                             }
                             else
                             {
-                                if (k == this.intPagemaxEOF - 1)
-                                {
-                                    this.i = k + 1;
-                                }
                                 continue;
                             }
                         }
                         else
                         {
                             System.IO.File.Copy(this.strFilePaths[k], destFileName);
-                            if (k == this.intPagemaxEOF - 1)
-                            {
-                                this.i = k + 1;
-                            }
                         }
                         if (this.isLocalApp == false)
                         {
@@ -1521,6 +1509,7 @@ namespace Scan2Evernote2
                              }
                         }
                     }
+                    this.i = this.intPagemaxEOF;
                     if (this.isLocalApp == false)
                     {
                         if (this.isExcutecustumcancel == true)
